@@ -1,0 +1,27 @@
+using GameD;
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Code window whose code entries come from the serialized codeStrs array exposed through CodeStrs.
+/// </summary>
+public class GameCodeWindow : GameCodeWindowBase<GameCodeWindow> 
+{
+    public CodeStr2[] codeStrs;
+    public override CodeStr[] CodeStrs => codeStrs;
+
+    public void ToMenu()
+    {
+        GameWindowManager.ShowWindowManaged(SingleMono<GameMenuWindow>.Instance, true, 1, 1);
+    }
+
+    /// <summary>
+    /// Empty subclass of CodeStr, marked Serializable so the codeStrs array can be filled in the
+    /// Inspector.
+    /// </summary>
+    [Serializable]
+    public class CodeStr2: CodeStr
+    {
+
+    }
+}
