@@ -299,7 +299,7 @@ public class GamePlayingWindow : GameWindowBase<GamePlayingWindow>
             StopCoroutine(ToolDoubleProcessIns);
         }
         ToolDoubleProcessIns = StartCoroutine(ToolItemCountDown(ToolDoubleTimeBar, 15, ()=> {
-        
+            ToolDoubleBreak();
         }));
     }
 
@@ -322,7 +322,7 @@ public class GamePlayingWindow : GameWindowBase<GamePlayingWindow>
             StopCoroutine(ToolMoneyProcessIns);
         }
         ToolMoneyProcessIns = StartCoroutine(ToolItemCountDown(ToolMoneyTimeBar, 15, () => {
-        
+            ToolMoneyBreak();
         }));
     }
 
