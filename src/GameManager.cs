@@ -87,9 +87,7 @@ public class GameManager : GameManagerBase<GameManager>
             SingleMono<LevelProcess>.Instance.SetLevelProcess(false);
             return;
         }
-        playing = false;
-        playingWindow.BreakProcessAll();
-        saveData.maxScore = Math.Max(saveData.maxScore, score);
+        StopPlay();
         saveData.curLevel++;
         saveData.Save();
         SingleMono<LevelProcess>.Instance.FreshLevelProcess();
@@ -112,8 +110,7 @@ public class GameManager : GameManagerBase<GameManager>
             GameWindowManager.ShowWindowManaged(SingleMono<GameReliveWindow>.Instance, true, 0, 0);
             return;
         }
-        SingleMono<GamePlayingWindow>.Instance.BreakProcessAll();
-        saveData.maxScore = Math.Max(saveData.maxScore, score);
+        StopPlay();
         saveData.Save();
         GameWindowManager.ShowWindowManaged(SingleMono<GameOverWindow>.Instance, true, 0, 0);
     }
@@ -126,12 +123,20 @@ public class GameManager : GameManagerBase<GameManager>
 
     public void ToMenu()
     {
-        playing = false;
-        SingleMono<GamePlayingWindow>.Instance.BreakProcessAll();
-        saveData.maxScore = Math.Max(saveData.maxScore, score);
+        StopPlay();
         saveData.Save();
         InitLevelMaps();
         GameWindowManager.ShowWindowManaged(SingleMono<GameMenuWindow>.Instance, true, 1, 1);
+    }
+
+    /// <summary>
+    /// Ends the run's play: the timed effects stop and a new best score is kept.
+    /// </summary>
+    private void StopPlay()
+    {
+        playing = false;
+        SingleMono<GamePlayingWindow>.Instance.BreakProcessAll();
+        saveData.maxScore = Math.Max(saveData.maxScore, score);
     }
 
     public void SetSkin(Sprite a, Sprite b)

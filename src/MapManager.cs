@@ -1,4 +1,5 @@
 using GameD;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -17,37 +18,42 @@ public class MapManager : MonoBehaviour
         }
         var player = SingleMono<Player>.Instance;
         var blade = (player.aCenter ? player.B : player.A).position;
-        var grassLeft = false;
-        for (int i = 0; i < transform.childCount; i++)
+        foreach (var stone in Children("Stone"))
         {
-            var item = transform.GetChild(i).gameObject;
-            if (!item.activeSelf)
+            if (stone.activeSelf && Vector3.Distance(stone.transform.position, blade) < reach)
             {
-                continue;
-            }
-            var near = Vector3.Distance(item.transform.position, blade) < reach;
-            if (item.name == "Stone" && near)
-            {
-                item.SetActive(false);
+                stone.SetActive(false);
                 if (!player.fever)
                 {
                     SingleMono<GamePlayingWindow>.Instance.GameOver();
                     return;
                 }
             }
-            else if (item.name == "Grass")
+        }
+        foreach (var grass in Children("Grass"))
+        {
+            if (grass.activeSelf && Vector3.Distance(grass.transform.position, blade) < reach)
             {
-                if (near)
-                {
-                    Cut(item);
-                }
-                grassLeft |= item.activeSelf;
+                Cut(grass);
             }
         }
-        if (!grassLeft)
+        if (!Children("Grass").Exists(g => g.activeSelf))
         {
             gm.MapCleared();
         }
+    }
+
+    private List<GameObject> Children(string name)
+    {
+        var list = new List<GameObject>();
+        for (int i = 0; i < transform.childCount; i++)
+        {
+            if (transform.GetChild(i).gameObject.name == name)
+            {
+                list.Add(transform.GetChild(i).gameObject);
+            }
+        }
+        return list;
     }
 
     /// <summary>
@@ -78,25 +84,20 @@ public class MapManager : MonoBehaviour
 
     public void ClearAllGrass()
     {
-        for (int i = 0; i < transform.childCount; i++)
+        foreach (var grass in Children("Grass"))
         {
-            var item = transform.GetChild(i).gameObject;
-            if (item.name == "Grass" && item.activeSelf)
+            if (grass.activeSelf)
             {
-                Cut(item);
+                Cut(grass);
             }
         }
     }
 
     public void DestroyStones()
     {
-        for (int i = 0; i < transform.childCount; i++)
+        foreach (var stone in Children("Stone"))
         {
-            var item = transform.GetChild(i).gameObject;
-            if (item.name == "Stone")
-            {
-                item.SetActive(false);
-            }
+            stone.SetActive(false);
         }
     }
 }

@@ -174,6 +174,7 @@ public class GameTests : IDisposable
         Do("ReliveByMoney");
         Assert.True(Shown<GamePlayingWindow>());
         Assert.Equal(11, Gm.saveData.Money);
+        Assert.Contains("[event] revive_coin", output.ToString());
         Do("wait 6");
         Assert.Equal(2, Gm.mapIndexInLevel);
         Assert.True(Shown<GameOverWindow>());
