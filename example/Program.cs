@@ -88,7 +88,8 @@ public static class Host
         {
             var lines = new List<string>();
             for (int i = 0; i < root.transform.childCount; i++) Describe(root.transform.GetChild(i).gameObject, "", lines);
-            if (lines.Count > 0 || Parts(root) != "") sb.AppendLine($"{root.name} {Parts(root)}".TrimEnd());
+            var parts = Parts(root);
+            if (lines.Count > 0 || parts != "") sb.AppendLine($"{root.name} {parts}".TrimEnd());
             lines.ForEach(l => sb.AppendLine("  " + l));
         }
         return sb.ToString();
@@ -97,7 +98,8 @@ public static class Host
     static void Describe(GameObject go, string path, List<string> lines)
     {
         if (!go.activeSelf) return;
-        if (Parts(go) != "") lines.Add($"{path}{go.name}: {Parts(go)}");
+        var parts = Parts(go);
+        if (parts != "") lines.Add($"{path}{go.name}: {parts}");
         for (int i = 0; i < go.transform.childCount; i++) Describe(go.transform.GetChild(i).gameObject, $"{path}{go.name}/", lines);
     }
 

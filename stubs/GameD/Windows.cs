@@ -54,8 +54,8 @@ namespace GameD
         /// <summary>A typed code equal to an entry's code gives that entry's reward.</summary>
         public void Use()
         {
-            var entry = CodeStrs.FirstOrDefault(c => c.code == input.text);
-            if (string.IsNullOrEmpty(input.text) || entry == null)
+            var entry = string.IsNullOrEmpty(input.text) ? null : CodeStrs.FirstOrDefault(c => c.code == input.text);
+            if (entry == null)
             {
                 SingleMono<ShowInfo>.Instance.Show(string.IsNullOrEmpty(input.text) ? "请输入兑换码" : "兑换码无效");
                 return;
