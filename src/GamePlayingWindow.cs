@@ -114,10 +114,13 @@ public class GamePlayingWindow : GameWindowBase<GamePlayingWindow>
     public override void Show(int effectIndex)
     {
         base.Show(effectIndex);
-        // Stops the previous tutorial run so two runs never change the player locks at once.
+        // Stops the previous tutorial run and releases its player locks, so two runs never change
+        // them at once and none is left held.
         if (newPlayerHelpC != null)
         {
             StopCoroutine(newPlayerHelpC);
+            SingleMono<Player>.Instance.touchLock.Remove(this);
+            SingleMono<Player>.Instance.roLock.Remove(this);
         }
         newPlayerHelpC = StartCoroutine(NewPlayerHelp());
         // The tool counts are refreshed each time the window is shown, since the stored package

@@ -69,8 +69,8 @@ public class Money : MonoBehaviour
             ins.transform.position = Vector3.Lerp(posA, posB, t / during);
         }
         Destroy(ins);
-        // Shows the total captured when the effect started, not the current value.
-        text.text = rValue.ToString();
+        // Shows the current total, since the money may have changed again while the coin flew.
+        text.text = SingleMono<GameManager>.Instance.saveData.Money.ToString();
         Shock();
     }
 

@@ -89,6 +89,9 @@ public class GameTests : IDisposable
         Do("ToMenu", "PlayGame", "wait 2.5");
         Assert.Empty(Player.touchLock);
         Assert.True(Gm.saveData.newPlayerHelpFin);
+        Restart(sd => sd.newPlayerHelpFin = false);
+        Do("PlayGame", "wait 2.5", "ToMenu", "PlayGame", "Touch");
+        Assert.False(Player.aCenter);
     }
 
     [Fact]
@@ -271,7 +274,8 @@ public class GameTests : IDisposable
         var screen = Do("PlayGame", "wait 0.3");
         Assert.Contains("Money/Coin", screen);
         Assert.Contains("Money: \"100\"", screen);
-        Assert.Contains("Money: \"101\"", Do("wait 0.4"));
+        screen = Do("wait 0.4");
+        Assert.Contains($"Money: \"{Gm.saveData.Money}\" <Process>", screen);
         Do("ToMenu", "ToSkin");
         screen = Do("SkinItem 6", "SkinItem 6");
         Assert.Contains($"Money: \"{Gm.saveData.Money}\" <Process>", screen);
