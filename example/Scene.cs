@@ -172,9 +172,9 @@ public static class Scene
         return item;
     }
 
-    static GameCodeWindow.CodeStr2 Code(string code, UnityAction reward)
+    static GameCodeWindow.SerializableCodeStr Code(string code, UnityAction reward)
     {
-        var entry = new GameCodeWindow.CodeStr2 { code = code };
+        var entry = new GameCodeWindow.SerializableCodeStr { code = code };
         entry.reward.AddListener(reward);
         entry.reward.AddListener(() => Sd.Save());
         return entry;

@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class GameCodeWindow : GameCodeWindowBase<GameCodeWindow> 
 {
-    public CodeStr2[] codeStrs;
+    public SerializableCodeStr[] codeStrs;
     public override CodeStr[] CodeStrs => codeStrs;
 
     public void ToMenu()
@@ -20,7 +20,7 @@ public class GameCodeWindow : GameCodeWindowBase<GameCodeWindow>
     /// Inspector.
     /// </summary>
     [Serializable]
-    public class CodeStr2: CodeStr
+    public class SerializableCodeStr: CodeStr
     {
 
     }

@@ -36,11 +36,11 @@ public class GameMarkWindow : GameWindowBase<GameMarkWindow>
         sd.Save();
         
         // The coroutine runs on this component, so it is started before Close.
-        StartCoroutine(Process());
+        StartCoroutine(GiftInfoProcess());
         Close(0);
     }
 
-    IEnumerator Process()
+    IEnumerator GiftInfoProcess()
     {
         SingleMono<ShowInfo>.Instance.Show("取得了新的锯子!");
         // Half-second gap keeps the two messages from showing at the same instant.

@@ -38,7 +38,7 @@ public class Money : MonoBehaviour
         {
             // The flying-coin effect updates the text only when it lands, so the total shows on
             // arrival.
-            StartCoroutine(EffectProcess1((Vector3)useMoveEffect));
+            StartCoroutine(MoveEffectProcess((Vector3)useMoveEffect));
             return;
         }
         // useEffect 0 shakes the counter; other values just update the text.
@@ -51,7 +51,7 @@ public class Money : MonoBehaviour
 
     public float during = 0.5f;
 
-    private IEnumerator EffectProcess1(Vector3 posA)
+    private IEnumerator MoveEffectProcess(Vector3 posA)
     {
         // Changes the screen point posA into a world position on the coin display's plane using
         // the UI camera.
