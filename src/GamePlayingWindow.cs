@@ -43,12 +43,12 @@ public class GamePlayingWindow : GameWindowBase<GamePlayingWindow>
     }
 
     /// <summary>
-    /// Result 0 hides the meter; otherwise the first result points light up, and 3 starts the fever
+    /// Power 0 hides the meter; otherwise the first power points light up, and 3 starts the fever
     /// countdown.
     /// </summary>
-    private void Instance_FeverPowerAdded(int result)
+    private void Instance_FeverPowerAdded(int power)
     {
-        if (result == 0)
+        if (power == 0)
         {
             feverPowerRoot.SetActive(false);
             return;
@@ -56,7 +56,7 @@ public class GamePlayingWindow : GameWindowBase<GamePlayingWindow>
         feverPowerRoot.SetActive(true);
         for (int i = 0; i < feverPowerPoints.Length; i++)
         {
-            if (i + 1 <= result)
+            if (i + 1 <= power)
             {
                 feverPowerPoints[i].transform.GetChild(0).gameObject.SetActive(true);
             }
@@ -67,7 +67,7 @@ public class GamePlayingWindow : GameWindowBase<GamePlayingWindow>
         }
         // Three is the full meter; the countdown blinks the meter during the last seconds of
         // fever.
-        if (result == 3)
+        if (power == 3)
         {
             feverCoroutine = StartCoroutine(FeverCountDown());
         }
@@ -194,9 +194,9 @@ public class GamePlayingWindow : GameWindowBase<GamePlayingWindow>
     public Vector3 PlayerDir()
     {
         var player = SingleMono<Player>.Instance;
-        var a = player.aCenter ? player.A : player.B;
-        var b = player.aCenter ? player.B : player.A;
-        var dir = b.position - a.position;
+        var center = player.aCenter ? player.A : player.B;
+        var other = player.aCenter ? player.B : player.A;
+        var dir = other.position - center.position;
         return dir;
     }
 

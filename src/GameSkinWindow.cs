@@ -31,29 +31,29 @@ public class GameSkinWindow : GameWindowBase<GameSkinWindow>
         var config = SingletonConfigInResource<GameConfig>.Instance;
         var sawbladeTextures = config.SawbladeSkins;
         var sawbladeLineTextures = config.SawbladeLineSkins;
-        var tmp = new List<SkinStr>(sawbladeTextures.Length / 2);
+        var sawbladeSkinList = new List<SkinStr>(sawbladeTextures.Length / 2);
         // Sprites come in pairs, so the price index is i/2; example: sprites 4 and 5 are skin 2
         // with price SawbladeSkinsPrice[2].
         for (int i = 0; i < sawbladeTextures.Length; i += 2)
         {
-            tmp.Add(new SkinStr
+            sawbladeSkinList.Add(new SkinStr
             {
                 sprites = new Sprite[] { sawbladeTextures[i], sawbladeTextures[i + 1] },
                 price = config.SawbladeSkinsPrice[i / 2],
             });
         }
-        SawbladeSkins = tmp.ToArray();
+        SawbladeSkins = sawbladeSkinList.ToArray();
 
-        var tmp2 = new List<SkinStr>(sawbladeLineTextures.Length);
+        var lineSkinList = new List<SkinStr>(sawbladeLineTextures.Length);
         for (int i = 0; i < sawbladeLineTextures.Length; i++)
         {
-            tmp2.Add(new SkinStr
+            lineSkinList.Add(new SkinStr
             {
                 sprites = new Sprite[] { sawbladeLineTextures[i] },
                 price = config.SawbladeLineSkinsPrice[i],
             });
         }
-        LineSkins = tmp2.ToArray();
+        LineSkins = lineSkinList.ToArray();
 
         foreach (var item in SawbladeSkins)
         {
@@ -111,11 +111,11 @@ public class GameSkinWindow : GameWindowBase<GameSkinWindow>
     public void FreshCollectProcess()
     {
         // Example: 6 sawblade and 4 line skins with 3 owned shows "3/10" and a 0.3 fill.
-        var a = SawbladeSkins.Length + LineSkins.Length;
-        var b = SingleMono<GameManager>.Instance.saveData.ownSkins.Count;
-        ProcessText.text = $"{b}/{a}";
+        var allCount = SawbladeSkins.Length + LineSkins.Length;
+        var ownCount = SingleMono<GameManager>.Instance.saveData.ownSkins.Count;
+        ProcessText.text = $"{ownCount}/{allCount}";
         // The fill uses float division; integer division would give 0 until all skins are owned.
-        ProcessImg.fillAmount = (float)b / a;
+        ProcessImg.fillAmount = (float)ownCount / allCount;
     }
 
     public void FreshSawbladeSkin()
