@@ -56,7 +56,7 @@ public class GamePassWindow : GameWindowBase<GamePassWindow>
     private IEnumerator RainbowProcess()
     {
         rainbow.fillAmount = 0;
-        rainbowEndShow.gameObject.SetActive(false);
+        rainbowEndShow.SetActive(false);
         yield return new WaitForSeconds(0.8f);
         var t = 0f;
         while (t < during)
@@ -67,6 +67,6 @@ public class GamePassWindow : GameWindowBase<GamePassWindow>
             // during, and Lerp clamps the fill at 1.
             rainbow.fillAmount = Mathf.Lerp(0, 1, t / during);
         }
-        rainbowEndShow.gameObject.SetActive(true);
+        rainbowEndShow.SetActive(true);
     }
 }

@@ -196,8 +196,7 @@ public class GamePlayingWindow : GameWindowBase<GamePlayingWindow>
         var player = SingleMono<Player>.Instance;
         var center = player.aCenter ? player.A : player.B;
         var other = player.aCenter ? player.B : player.A;
-        var dir = other.position - center.position;
-        return dir;
+        return other.position - center.position;
     }
 
     /// <summary>

@@ -38,23 +38,20 @@ public class GameReliveWindow : GameWindowBase<GameReliveWindow>
 
     void Relive()
     {
-        var gm=SingleMono<GameManager>.Instance;
-        gm.LevelRelive();
+        SingleMono<GameManager>.Instance.LevelRelive();
         
     }
 
     public void ReliveFail()
     {
-        var gm = SingleMono<GameManager>.Instance;
-        gm.LevelFail();
+        SingleMono<GameManager>.Instance.LevelFail();
         // Stops the countdown so ReliveFail is not reached again.
         StopAllCoroutines();
     }
 
     public void ReliveByAds()
     {
-        var gm = SingleMono<GameManager>.Instance;
-        if (gm.runMode == RunMode.Development)
+        if (SingleMono<GameManager>.Instance.runMode == RunMode.Development)
         {
             Relive();
             StopAllCoroutines();

@@ -90,8 +90,7 @@ public class GameSkinWindow : GameWindowBase<GameSkinWindow>
     [ContextMenu("ResetPos")]
     public void ResetPos()
     {
-        var srs = GetComponentsInChildren<ScrollRect>(true);
-        foreach (var item in srs)
+        foreach (var item in GetComponentsInChildren<ScrollRect>(true))
         {
             item.verticalNormalizedPosition = 1;
         }

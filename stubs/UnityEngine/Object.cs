@@ -86,7 +86,6 @@ namespace UnityEngine
             parent?.children.Add(transform);
         }
 
-        public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
